@@ -1206,9 +1206,9 @@ namespace StandardFCTConfigs
             
             foreach(string name in keys)
             {
-                // Reads through the indexer, which looks in the loaded elements, so every name in
-                // the working dictionary is expected to be present there too.
-                dict.Add( name,this[name].getValue().ToString());
+                // Reads from the working dictionary, so properties added, imported or replaced in
+                // code show with their current values.
+                dict.Add( name,_hiddenDictionary[name].getValue().ToString());
             }
 
             return dict;
