@@ -29,6 +29,7 @@ namespace FCTConfigSections
             IsTestSkiped = new List<bool>();
             UpperLimit = new List<string>();
             LowerLimit = new List<string>();
+            Reattempt = new List<int>();
         }
     }
 }
