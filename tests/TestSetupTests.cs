@@ -1,3 +1,5 @@
+using System;
+using System.IO.Ports;
 using FCTConfigSections;
 using Xunit;
 
@@ -11,6 +13,7 @@ namespace FCTConfigSections.Tests
             TestConfiguration setup = new TestConfiguration();
             Assert.Equal(9600, setup.BaudRate);
             Assert.Equal("None", setup._parity);
+            Assert.Equal(StopBits.One, Enum.Parse<StopBits>(setup._stopBits));
             Assert.Equal(8, setup.DataBits);
             Assert.Equal("COM1", setup.COMPortName);
             Assert.Equal("", setup.FixtureID);

@@ -23,10 +23,11 @@ namespace FCTConfigSections
         {
             ModelName = "NA";
             BoardAddress = "NA";
-            // Unless overwritten, a setup is 9600 baud, no parity and 8 data bits on COM1, with an
-            // empty fixture ID.
+            // Unless overwritten, a setup is 9600 baud, no parity, one stop bit and 8 data bits on
+            // COM1, with an empty fixture ID.
             BaudRate = 9600;
             _parity = "None";
+            _stopBits = "One";
             DataBits = 8;
             DLLPath = @"C:\DLLs";
             COMPortName = "COM1";

@@ -1355,7 +1355,7 @@ namespace StandardFCTConfigs
                     byte.Parse(value);
                 }
 
-                _byteValue = value;
+                this[ValueAttribute] = value;
             }
 
         }
@@ -1427,7 +1427,7 @@ namespace StandardFCTConfigs
                     sbyte.Parse(value);
                 }
 
-                _sByteValue = value;
+                this[ValueAttribute] = value;
             }
 
         }

@@ -39,9 +39,8 @@ namespace StandardFCTConfigs
                 {
                     Int16.Parse(value);
                 }
-                // This assigns the property to itself rather than the indexer, so every call
-                // re-enters this setter.
-                _shortValue = value;
+                // Once the text parses, it is stored through the indexer as written.
+                this[ValueAttribute] = value;
             }
         }
         public short ShortValue
@@ -106,7 +105,7 @@ namespace StandardFCTConfigs
                 {
                     UInt16.Parse(value);
                 }
-                _ushortValue = value;
+                this[ValueAttribute] = value;
             }
         }
         public ushort UShortValue
@@ -164,7 +163,7 @@ namespace StandardFCTConfigs
                 {
                     Int32.Parse(value);
                 }
-                _intValue = value;
+                this[ValueAttribute] = value;
             }
         }
 
@@ -224,7 +223,7 @@ namespace StandardFCTConfigs
                 {
                     UInt32.Parse(value);
                 }
-                _uintValue = value;
+                this[ValueAttribute] = value;
             }
         }
         public uint UIntValue
@@ -281,7 +280,7 @@ namespace StandardFCTConfigs
                 {
                     Int64.Parse(value);
                 }
-                _longValue = value;
+                this[ValueAttribute] = value;
             }
         }
         public long LongValue
@@ -336,7 +335,7 @@ namespace StandardFCTConfigs
                 {
                     UInt64.Parse(value);
                 }
-                _ulongValue = value;
+                this[ValueAttribute] = value;
             }
         }
         public ulong ULongValue
