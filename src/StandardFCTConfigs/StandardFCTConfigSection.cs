@@ -920,7 +920,6 @@ namespace StandardFCTConfigs
             {
                 throw new KeyNotFoundException("property Name " + name + " Not Found");
             }
-            prop = (MultiTypeProperty)prop;
             if (typeof(ByteProperty) == prop.GetType())
             {
                 return ((ByteProperty)(prop)).ByteValue;
@@ -947,7 +946,6 @@ namespace StandardFCTConfigs
             {
                 throw new KeyNotFoundException("property Name " + name + " Not Found");
             }
-            prop = (MultiTypeProperty)prop;
             if (typeof(SByteProperty) == prop.GetType())
             {
                 return ((SByteProperty)(prop)).SbyteValue;
@@ -974,7 +972,6 @@ namespace StandardFCTConfigs
             {
                 throw new KeyNotFoundException("property Name " + name + " Not Found");
             }
-            prop = (MultiTypeProperty)prop;
             if (typeof(ShortProperty) == prop.GetType())
             {
                 return ((ShortProperty)(prop)).ShortValue;
@@ -1001,7 +998,6 @@ namespace StandardFCTConfigs
             {
                 throw new KeyNotFoundException("property Name " + name + " Not Found");
             }
-            prop = (MultiTypeProperty)prop;
             if (typeof(UShortProperty) == prop.GetType())
             {
                 return ((UShortProperty)(prop)).UShortValue;
@@ -1029,7 +1025,6 @@ namespace StandardFCTConfigs
             {
                 throw new KeyNotFoundException("property Name " + name + " Not Found");
             }
-            prop = (MultiTypeProperty)prop;
             if (typeof(IntProperty) == prop.GetType())
             {
                 return ((IntProperty)(prop)).IntValue;
@@ -1056,7 +1051,6 @@ namespace StandardFCTConfigs
             {
                 throw new KeyNotFoundException("property Name " + name + " Not Found");
             }
-            prop = (MultiTypeProperty)prop;
             if (typeof(UIntProperty) == prop.GetType())
             {
                 return ((UIntProperty)(prop)).UIntValue;
@@ -1083,7 +1077,6 @@ namespace StandardFCTConfigs
             {
                 throw new KeyNotFoundException("property Name " + name + " Not Found");
             }
-            prop = (MultiTypeProperty)prop;
             if (typeof(LongProperty) == prop.GetType())
             {
                 return ((LongProperty)(prop)).LongValue;
@@ -1110,7 +1103,6 @@ namespace StandardFCTConfigs
             {
                 throw new KeyNotFoundException("property Name " + name + " Not Found");
             }
-            prop = (MultiTypeProperty)prop;
             if (typeof(ULongProperty) == prop.GetType())
             {
                 return ((ULongProperty)(prop)).ULongValue;
@@ -1138,7 +1130,6 @@ namespace StandardFCTConfigs
             {
                 throw new KeyNotFoundException("property Name " + name + " Not Found");
             }
-            prop = (MultiTypeProperty)prop;
             if (typeof(StringProperty) == prop.GetType())
             {
                 return ((StringProperty)(prop)).StringValue;
@@ -1164,7 +1155,6 @@ namespace StandardFCTConfigs
             {
                 throw new KeyNotFoundException("property Name " + name + " Not Found");
             }
-            prop = (MultiTypeProperty)prop;
             if (typeof(BoolProperty) == prop.GetType())
             {
                 return ((BoolProperty)(prop)).BoolValue;
