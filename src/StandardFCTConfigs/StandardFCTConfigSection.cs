@@ -1297,8 +1297,7 @@ namespace StandardFCTConfigs
                     String value = _byteValue.Remove(0, 2);
                     try
                     {
-                        Byte res = byte.Parse(value, System.Globalization.NumberStyles.HexNumber);
-                        return res;
+                        return byte.Parse(value, System.Globalization.NumberStyles.HexNumber);
                     }
                     catch (Exception e)
                     {
@@ -1311,8 +1310,7 @@ namespace StandardFCTConfigs
                 {
                     try
                     {
-                        Byte res = byte.Parse(_byteValue);
-                        return res;
+                        return byte.Parse(_byteValue);
                     }
                     catch (Exception e)
                     {
@@ -1371,8 +1369,7 @@ namespace StandardFCTConfigs
                     String value = _sByteValue.Remove(0, 2);
                     try
                     {
-                        SByte res = sbyte.Parse(value, System.Globalization.NumberStyles.HexNumber);
-                        return res;
+                        return sbyte.Parse(value, System.Globalization.NumberStyles.HexNumber);
                     }
                     catch (Exception e)
                     {
@@ -1383,8 +1380,7 @@ namespace StandardFCTConfigs
                 {
                     try
                     {
-                        SByte res = sbyte.Parse(_sByteValue);
-                        return res;
+                        return sbyte.Parse(_sByteValue);
                     }
                     catch (Exception e)
                     {
