@@ -1263,7 +1263,7 @@ namespace StandardFCTConfigs
     {
         const string NameAttribute = "name";
         public abstract object getValue();
-         [ConfigurationProperty("name", IsRequired = true)]
+         [ConfigurationProperty(NameAttribute, IsRequired = true)]
         public string Name
         {
             get
@@ -1322,7 +1322,7 @@ namespace StandardFCTConfigs
         /// <summary>
         /// Raw attribute text. It is parsed every time ByteValue is read.
         /// </summary>
-        [ConfigurationProperty("byteValue", IsRequired = true)]
+        [ConfigurationProperty(ValueAttribute, IsRequired = true)]
         private String _byteValue
         {
             get
@@ -1392,7 +1392,7 @@ namespace StandardFCTConfigs
         /// <summary>
         /// Raw attribute text. It is parsed every time SbyteValue is read.
         /// </summary>
-        [ConfigurationProperty("sbyteValue", IsRequired = true)]
+        [ConfigurationProperty(ValueAttribute, IsRequired = true)]
         private String _sByteValue
         {
             get
